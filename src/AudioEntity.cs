@@ -1,0 +1,50 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Audio;
+
+/// <summary>
+/// Pooled sound player: plays one clip where it was spawned, when sound is on, and recycles itself
+/// once the clip has finished.
+/// </summary>
+[RequireComponent(typeof(AudioSource))]
+public class AudioEntity : MonoBehaviour
+{
+    private AudioSource _audioSource;
+
+    private void Awake()
+    {
+        _audioSource = GetComponent<AudioSource>();
+    }
+
+    public void SetMixerGroup(AudioMixerGroup group)
+    {
+        _audioSource.outputAudioMixerGroup = group;
+    }
+
+    public void SetVolume(float volume)
+    {
+        _audioSource.volume = volume;
+    }
+
+    public void LoadAndPlay(AudioClip clip, float pitch)
+    {
+        if (!Manager<AudioManager>.Instance || !Manager<AudioManager>.Instance.SoundEnabled)
+        {
+            gameObject.Recycle();
+            return;
+        }
+        _audioSource.clip = clip;
+        _audioSource.pitch = pitch;
+        _audioSource.Play();
+        StartCoroutine(RecycleWhenDone());
+    }
+
+    private IEnumerator RecycleWhenDone()
+    {
+        while (_audioSource.isPlaying)
+        {
+            yield return null;
+        }
+        gameObject.Recycle();
+    }
+}
