@@ -26,7 +26,11 @@ public static class Scenes
     static GameObject Make(string name, Transform parent, params Type[] components)
     {
         GameObject go = new GameObject(name, components);
-        if (parent != null) go.transform.parent = parent;
+        if (parent != null)
+        {
+            go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
+        }
         return go;
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +20,20 @@ public class Play : IDisposable
         Scenes.Register();
     }
 
+    readonly TextWriter _console = Console.Out;
+
     public void Dispose()
     {
+        Console.SetOut(_console);
         File.Delete(PlayerPrefs.FilePath);
+    }
+
+    /// <summary>From now on the printed lines (audio, URLs, logs) are kept and returned here.</summary>
+    public StringWriter Listen()
+    {
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        return output;
     }
 
     public static GameManager GM { get { return GameManager.Instance; } }
@@ -55,6 +67,22 @@ public class Play : IDisposable
     {
         for (int i = 0; i < seconds * 60 && !condition(); i++) Engine.Step();
         Assert.True(condition(), "condition not met in " + seconds + " s");
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    public static RectTransform Rect(string name)
+    {
+        return Engine.Find(name).GetComponent<RectTransform>();
+    }
+
+    /// <summary>The active copies of a prefab's kind, by tag.</summary>
+    public static GameObject[] Tagged(string tag)
+    {
+        return Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.activeInHierarchy && g.tag == tag && g.transform.parent == null).ToArray();
     }
 
     /// <summary>Puts a copy of a prefab ahead of the player, in the lane at x.</summary>
