@@ -131,9 +131,10 @@ namespace UnityEngine
         {
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-        public static GameObject FindGameObjectWithTag(string tag)
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+            return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
     }
 
