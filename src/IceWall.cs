@@ -29,8 +29,8 @@ public class IceWall : MonoBehaviour {
 							Manager<GameManager>.Instance.SetPauseState (PauseType.Tutorial);
 							
 							// Gives ±2 depending on the wall's side of x 0, e.g. a wall at x -3.5
-							// gives -2. A wall at exactly x 0 gives NaN.
-							float direction = ((transform.position.x / Mathf.Abs(transform.position.x)) * 2f );
+							// gives -2. A wall at exactly x 0 passes 0.
+							float direction = transform.position.x == 0 ? 0 : ((transform.position.x / Mathf.Abs(transform.position.x)) * 2f );
 							Manager<GameManager>.Instance.tutorialHand.CorrectMovement = Manager<LevelManager>.Instance.DetermineTutorialDirection( direction );
 							
 					} else {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -77,12 +76,6 @@ public class Play : IDisposable
     public static RectTransform Rect(string name)
     {
         return Engine.Find(name).GetComponent<RectTransform>();
-    }
-
-    /// <summary>The active copies of a prefab's kind, by tag.</summary>
-    public static GameObject[] Tagged(string tag)
-    {
-        return Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.activeInHierarchy && g.tag == tag && g.transform.parent == null).ToArray();
     }
 
     /// <summary>Puts a copy of a prefab ahead of the player, in the lane at x.</summary>
