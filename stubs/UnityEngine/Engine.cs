@@ -208,7 +208,7 @@ namespace UnityEngine
         // The stand-in's own fields are all copied; a script's only when public or [SerializeField].
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly && f.DeclaringType.Assembly != typeof(Engine).Assembly) return false;
+            if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly && f.DeclaringType.Assembly != typeof(Engine).Assembly) return false;
             if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
