@@ -131,7 +131,7 @@ public static class Program
         if (!gm) { Console.WriteLine("scene " + Application.loadedLevelName + ", no GameManager"); return; }
         Console.WriteLine(string.Format("scene {0}, score {1}, multiplier {2}, streak {3}, high score {4}, golden fishes {5}, dead {6}, waiting for respawn {7}, pause {8}",
             Application.loadedLevelName, gm.Score, gm.ScoreMultiplier, gm.FishPickupStreak, PlayerPrefs.GetInt("HighScore"), gm.GoldenFishes,
-            gm.PlayerDead, gm.WaitingForRespawn, gm.PauseState));
+            gm.PlayerDead, gm.WaitingForRespawn, gm.PauseState == PauseType.Tutorial ? "Tutorial (the hand shows " + gm.tutorialHand.CorrectMovement + ")" : gm.PauseState.ToString()));
         Console.WriteLine("status effects: " + (gm.playerStatus.StatusEffects.Count == 0 ? "none"
             : string.Join(", ", gm.playerStatus.StatusEffects.Select(e => e.GetType().Name + " " + e.TimeLeft.TotalSeconds.ToString("0.0") + " s left"))));
         if (gm.Player && gm.pm)
