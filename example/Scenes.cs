@@ -134,26 +134,19 @@ public static class Scenes
         poisonFish = Engine.BuildPrefab(() => pickup("PoisonFish", typeof(PoisonFish)));
         goldFish = Engine.BuildPrefab(() => pickup("GoldFish", typeof(GoldFish)));
 
-        waterSplash = Engine.BuildPrefab(() =>
+        // An effect plays its state once, with its sound, then its idle state.
+        Func<string, string, string, Type, GameObject> effect = (name, idle, clip, script) =>
         {
-            GameObject go = Sprite("WaterSplash");
+            GameObject go = Sprite(name);
             Animator a = go.AddComponent<Animator>();
-            a.AddState("WaterIdle");
-            a.AddState("WaterSplash", 0.5f, "WaterIdle");
-            Source(go, "water_splash", 0.5f);
-            go.AddComponent<WaterSplash>();
+            a.AddState(idle);
+            a.AddState(name, 0.5f, idle);
+            Source(go, clip, 0.5f);
+            go.AddComponent(script);
             return go;
-        });
-        crash = Engine.BuildPrefab(() =>
-        {
-            GameObject go = Sprite("Crash");
-            Animator a = go.AddComponent<Animator>();
-            a.AddState("CrashIdle");
-            a.AddState("Crash", 0.5f, "CrashIdle");
-            Source(go, "crash", 0.5f);
-            go.AddComponent<CrashEffect>();
-            return go;
-        });
+        };
+        waterSplash = Engine.BuildPrefab(() => effect("WaterSplash", "WaterIdle", "water_splash", typeof(WaterSplash)));
+        crash = Engine.BuildPrefab(() => effect("Crash", "CrashIdle", "crash", typeof(CrashEffect)));
         sparkle = Engine.BuildPrefab(() => Make("Sparkle", null, typeof(ParticleSystem), typeof(ParticleSystemRenderer), typeof(CollectParticle)));
         poison = Engine.BuildPrefab(() => Make("Poison", null, typeof(SpriteRenderer), typeof(PoisonSmokePuff)));
     }
