@@ -75,7 +75,7 @@ public class Walrus : MonoBehaviour
                 {
                     GoBackToSleep();
                 }
-                if (DateTime.Now > _lastBlink + _blinkTime)
+                else if (DateTime.Now > _lastBlink + _blinkTime)
                 {
                     Blink();
                 }
