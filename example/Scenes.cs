@@ -280,7 +280,7 @@ public static class Scenes
 
         UI("DebugStatText", canvas, typeof(Text), typeof(DebugStatText));
 
-        GameObject hand = Make("HandIcon", null, typeof(SpriteRenderer));
+        GameObject hand = Make("HandIcon", canvas, typeof(SpriteRenderer));
         Animator handAnimator = hand.AddComponent<Animator>();
         handAnimator.AddState("hand_finger_up");
         handAnimator.AddState("hand_finger_down");
