@@ -108,7 +108,7 @@ namespace UnityEngine
 
         static void Load(int index, bool first)
         {
-            foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.transform.gameObject.keep).ToList())
+            foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.keep).ToList())
                 DestroyNow(go);
             overlaps.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
             Application.loadedLevel = index;
@@ -145,6 +145,7 @@ namespace UnityEngine
         {
             if (c.destroyed || !c.gameObject.activeInHierarchy) return;
             if (!c.awoken) { c.awoken = true; Send(c, "Awake"); }
+            // Awake may have deactivated the object (TutorialDialog does); then no OnEnable.
             if (!c.enabledSent && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled))
             {
                 c.enabledSent = true;
