@@ -10,10 +10,18 @@ using UnityEngine.Audio;
 public class AudioEntity : MonoBehaviour
 {
     private AudioSource _audioSource;
+    private float _prefabVolume;
 
     private void Awake()
     {
         _audioSource = GetComponent<AudioSource>();
+        _prefabVolume = _audioSource.volume;
+    }
+
+    // Each spawn starts at the prefab's volume, so a caller's SetVolume holds for one sound.
+    private void OnEnable()
+    {
+        _audioSource.volume = _prefabVolume;
     }
 
     public void SetMixerGroup(AudioMixerGroup group)

@@ -92,12 +92,16 @@ public class PartsTests : Play
         AudioEntity prefab = AudioManager.Instance.audioEntity;
         var output = Listen();
         AudioEntity played = prefab.Spawn(Vector3.zero);
+        played.SetVolume(0.2f);
         played.LoadAndPlay(AudioManager.Instance.FishPickupSound, 1.5f);
-        Assert.Contains("fish_pickup (pitch 1.5", output.ToString());
+        Assert.Contains("fish_pickup (pitch 1.5, volume 0.2", output.ToString());
         Engine.Run(0.15f);
         Assert.True(played.gameObject.activeSelf);
         Engine.Run(0.1f);
         Assert.False(played.gameObject.activeSelf);
+        Assert.Same(played, prefab.Spawn(Vector3.zero));
+        played.LoadAndPlay(AudioManager.Instance.PlayerMovementSound, 1f);
+        Assert.Contains("player_move (pitch 1, volume 1)", output.ToString());
         AudioManager.Instance.SoundEnabled = false;
         AudioEntity silent = prefab.Spawn(Vector3.zero);
         silent.LoadAndPlay(AudioManager.Instance.SquidPickupSound, 1f);
