@@ -54,7 +54,11 @@ public static class Program
             switch (words[0].ToLowerInvariant())
             {
                 case "quit": return;
-                case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    float seconds;
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Engine.Run(seconds);
+                    else Console.WriteLine("wait takes a number of seconds, e.g. wait 1.5");
+                    break;
                 case "key":
                     KeyCode key;
                     if (Enum.TryParse(arg, true, out key)) { Input.PressKey(key); Engine.Step(); }

@@ -34,7 +34,7 @@ public class PlayerMovement : MonoBehaviour
 
     private void Update()
     {
-        if (Manager<GameManager>.Instance.IsPaused || Manager<GameManager>.Instance.PlayerDead)
+        if (!Manager<GameManager>.Instance || Manager<GameManager>.Instance.IsPaused || Manager<GameManager>.Instance.PlayerDead)
         {
             return;
         }

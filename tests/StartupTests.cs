@@ -32,9 +32,11 @@ public class StartupTests : Play
     [Fact]
     public void EndlessOrMainMenuWithoutManagersGoToStartScene()
     {
+        var output = Listen();
         Engine.Start("Endless");
         Engine.Step();
         Assert.Equal("StartScene", Application.loadedLevelName);
+        Assert.DoesNotContain("Exception", output.ToString());
         Engine.Reset();
         Scenes.Register();
         Engine.Start("MainMenu");
