@@ -67,12 +67,12 @@ public class PauseMenu : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// With no saved high score or no text assigned, this stores 0 and leaves the text unchanged.
+	/// With no saved high score this stores 0; with none or no text assigned the text stays unchanged.
 	/// </summary>
 	void SetScore (){
 		if (scoreText != null && PlayerPrefs.HasKey("HighScore")) {
 			scoreText.text = "Highscore\n" + PlayerPrefs.GetInt("HighScore").ToString ();
-		} else {
+		} else if (!PlayerPrefs.HasKey("HighScore")) {
 			Debug.Log ("There is no high score yet. Setting value to 0");
 			PlayerPrefs.SetInt ("HighScore", 0);
 		}

@@ -30,6 +30,10 @@ public class PauseTests : Play
         Assert.True(sparkle.isPlaying);
         Engine.Step();
         Assert.NotEqual(x, seal.transform.position.x);
+        // A pause menu without its score text keeps the saved high score.
+        Find<PauseMenu>().scoreText = null;
+        Find<PauseButton>().TogglePause();
+        Assert.Equal(77, PlayerPrefs.GetInt("HighScore"));
     }
 
     [Fact]
