@@ -85,7 +85,7 @@ public abstract class SpriteEffect : MonoBehaviour
 
     public virtual void PlayLooping()
     {
-        if(_animator.GetCurrentAnimatorStateInfo(0).IsName(_defaultStateName))
+        if(!_animator.GetCurrentAnimatorStateInfo(0).IsName(_defaultStateName))
         {
             return;
         }
