@@ -41,6 +41,14 @@ public class HazardTests : Play
         RunUntil(() => !walrus.IsAwake, 25f);
         Engine.Paced = false;
         RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"), 1f);
+        // Last blink done and the next one already due: it goes back to sleep, with no blink over it.
+        walrus.WakeUp();
+        RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("IdleAwake"), 1f);
+        typeof(Walrus).GetField("_blinks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(walrus, 5);
+        typeof(Walrus).GetField("_lastBlink", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(walrus, DateTime.Now.AddSeconds(-5));
+        Engine.Step();
+        Engine.Step();
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("GoBackToSleep"));
     }
 
     [Fact]
@@ -70,6 +78,14 @@ public class HazardTests : Play
         Assert.Equal(0, ObjectPool.CountPooled(EffectsManager.Instance.WaterSplashEffect));
         RunUntil(() => GM.WaitingForRespawn || Find<EndGameDialog>().GetComponent<RectTransform>().anchoredPosition.y == 0, 2f);
         Assert.Equal(1, ObjectPool.CountPooled(EffectsManager.Instance.WaterSplashEffect));
+        // From its idle state a splash can loop.
+        WaterSplash splash = EffectsManager.Instance.WaterSplashEffect.Spawn(Vector3.zero).GetComponent<WaterSplash>();
+        splash.StopAllCoroutines();
+        splash.Stop(Vector3.zero);
+        Engine.Step();
+        splash.PlayLooping();
+        Engine.Step();
+        Assert.True(splash.IsPlaying);
     }
 
     [Fact]
