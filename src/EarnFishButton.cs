@@ -31,6 +31,7 @@ public class EarnFishButton : MonoBehaviour {
 				
 				if (Manager<GameManager>.Instance) {
 					Manager<GameManager>.Instance.LastFishEarned = DateTime.Now;
+					gameObject.SetActive(Manager<GameManager>.Instance.CanEarnFish());
 				}
 				
 			} else if (result == ShowResult.Skipped) {
@@ -40,7 +41,7 @@ public class EarnFishButton : MonoBehaviour {
 
 		Advertisement.Show (null, options);
 
-		// Visibility is rechecked right after Show, when the result callback may not yet have run.
+		// Visibility is rechecked right after Show, and again in the result callback, which may run later.
 		if (Manager<GameManager>.Instance) {
 			gameObject.SetActive(Manager<GameManager>.Instance.CanEarnFish());
 		}
