@@ -141,9 +141,8 @@ public class InputManager : Manager<InputManager> {
                 _gameManager.WaitingForRespawn = false;
             }
         }
-        // GetKey is true on every frame the key is held, so BackPressed runs repeatedly while it
-        // is down.
-        if (Input.GetKey(BackKeyCode)) {
+        // GetKeyDown is true only on the frame the key goes down, so BackPressed runs once a press.
+        if (Input.GetKeyDown(BackKeyCode)) {
             BackPressed();
         }
     }
