@@ -200,7 +200,9 @@ public class GameManager : Manager<GameManager> {
         ParticleSystem[] particleSystems = Resources.FindObjectsOfTypeAll<ParticleSystem>();
         for (int i = 0; i < particleSystems.Length; ++i) {
             if (pType == PauseType.None) {
-                particleSystems[i].Play();
+                // Only what the pause froze plays again; stopped effects stay stopped.
+                if (particleSystems[i].isPaused)
+                    particleSystems[i].Play();
             } else {
                 particleSystems[i].Pause();
             }

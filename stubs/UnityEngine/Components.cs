@@ -185,7 +185,7 @@ namespace UnityEngine
         public bool isPaused { get; private set; }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
-        public void Pause() { isPaused = isPlaying; isPlaying = false; }
+        public void Pause() { isPaused = isPaused || isPlaying; isPlaying = false; }
     }
 
     public class Canvas : Behaviour { }
