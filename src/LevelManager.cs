@@ -589,13 +589,17 @@ public class LevelManager : Manager<LevelManager>
 				_pos.z = -2;
 				rand = Random.Range(0, 3);
 
-				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceWallBig.ToString())) ||
+				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceHoleBig.ToString())) ||
 					(rand == 1 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())) ||
-					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())))
+					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleLong.ToString())))
 				{
 					return false;
 				}
 
+				if (rand != 1)
+				{
+					_pos.y += 1;
+				}
 				go = IceHoles[rand].Spawn(_pos);
 				_lastObstacle = _pos.y;
 				_nextObstacleSpacing = Random.Range(2.0F, 4.0F);
@@ -698,9 +702,9 @@ public class LevelManager : Manager<LevelManager>
 				_pos.z = -2;
 				rand = Random.Range(0, 3);
 
-				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceWallBig.ToString())) ||
+				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceHoleBig.ToString())) ||
 					(rand == 1 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())) ||
-					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())))
+					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleLong.ToString())))
 				{
 					return false;
 				}
@@ -839,9 +843,9 @@ public class LevelManager : Manager<LevelManager>
 				_pos.z = -2;
 				rand = Random.Range(0, 3);
 
-				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceWallBig.ToString())) ||
+				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceHoleBig.ToString())) ||
 					(rand == 1 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())) ||
-					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())))
+					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleLong.ToString())))
 				{
 					return false;
 				}
@@ -944,9 +948,9 @@ public class LevelManager : Manager<LevelManager>
 				_pos.z = -2;
 				rand = Random.Range(0, 3);
 
-				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceWallBig.ToString())) ||
+				if ((rand == 0 && FoundInLastObstacles(ObstacleType.IceHoleBig.ToString())) ||
 					(rand == 1 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())) ||
-					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleWide.ToString())))
+					(rand == 2 && FoundInLastObstacles(ObstacleType.IceHoleLong.ToString())))
 				{
 					return false;
 				}
@@ -957,6 +961,10 @@ public class LevelManager : Manager<LevelManager>
 				go = IceHoles[rand].Spawn(_pos);
 				_lastObstacle = _pos.y;
 				_nextObstacleSpacing = Random.Range(2.0F, 4.0F);
+				if (rand != 1)
+				{
+					_nextObstacleSpacing++;
+				}
 				var side = Random.Range(0, 2);
 				scale = go.transform.localScale;
 				if (side == 0)
