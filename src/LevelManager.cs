@@ -132,8 +132,7 @@ public class LevelManager : Manager<LevelManager>
 		}
 
 		float currentXPos = GameManager.Instance.Player.transform.position.x;
-		string det = "ObstacleLane: " + obstacleLane + " PlayerTargetLane: " + GameManager.Instance.pm.TargetLane;
-		Debug.Log(det);
+		Debug.Log("ObstacleLane: " + obstacleLane + " PlayerTargetLane: " + GameManager.Instance.pm.TargetLane);
 
 		if (currentXPos > 0.1f)
 		{
@@ -630,7 +629,7 @@ public class LevelManager : Manager<LevelManager>
 				}
 				return true;
 			case SideLaneObstacle.IceWall:
-				//play left wiith IceWall
+				//play left with IceWall
 				_pos.x = -2.5f;
 				_pos.z = -2;
 				rand = Random.Range(0, 2);
@@ -671,10 +670,10 @@ public class LevelManager : Manager<LevelManager>
 	{
 		int numberOfObs = Enum.GetValues(typeof(SideLaneObstacle)).Length;
 		// The range starts at 1, so a walrus is never picked for the right lane alone.
-		SideLaneObstacle leftObstacle = (SideLaneObstacle)Random.Range(1, numberOfObs);
+		SideLaneObstacle rightObstacle = (SideLaneObstacle)Random.Range(1, numberOfObs);
 		int rand;
 		GameObject go;
-		switch (leftObstacle)
+		switch (rightObstacle)
 		{
 			case SideLaneObstacle.Walrus:
 				//play right with Walrus
@@ -883,7 +882,7 @@ public class LevelManager : Manager<LevelManager>
 				}
 				return true;
 			case TwoLaneObstacle.IceWall:
-				//play left wiith IceWall
+				//play left with IceWall
 				_pos.x = -1f;
 				_pos.z = -2;
 
@@ -914,10 +913,10 @@ public class LevelManager : Manager<LevelManager>
 	private bool SpawnRightTwoLanes()
 	{
 		int numberOfObs = Enum.GetValues(typeof(TwoLaneObstacle)).Length;
-		TwoLaneObstacle leftObstacle = (TwoLaneObstacle)Random.Range(0, numberOfObs);
+		TwoLaneObstacle rightObstacle = (TwoLaneObstacle)Random.Range(0, numberOfObs);
 		int rand;
 		GameObject go;
-		switch (leftObstacle)
+		switch (rightObstacle)
 		{
 			case TwoLaneObstacle.Walrus:
 				//play right with Walrus
@@ -1012,7 +1011,7 @@ public class LevelManager : Manager<LevelManager>
 				UpdateLatestObstacle(ObstacleType.IceWallBig);
 				return true;
 		}
-		Debug.Log("Error trying to get TwoLaneObstacle " + leftObstacle);
+		Debug.Log("Error trying to get TwoLaneObstacle " + rightObstacle);
 		return false;
 	}
 
@@ -1074,12 +1073,12 @@ public class LevelManager : Manager<LevelManager>
 						int typeData = data[i + 4, ShoreTilesLeft - 1];
 						pos.x = i;
 						pos.y = _transform.position.y;
-						int curshTileLeft = ShoreTilesLeft - 1;
+						int shoreRow = ShoreTilesLeft - 1;
 
 						if (typeData == 1) //Snow
 						{
-							if (GetNumberOfDiagonalWaterTiles(data, i + 4, curshTileLeft) > 0 ||
-								GetNumberOfAdjacentWaterTiles(data, i + 4, curshTileLeft) > 0)
+							if (GetNumberOfDiagonalWaterTiles(data, i + 4, shoreRow) > 0 ||
+								GetNumberOfAdjacentWaterTiles(data, i + 4, shoreRow) > 0)
 							{ //This should be shore tile
 								type = 0;
 								Vector3 scale = new Vector3(1, 1, 1);
@@ -1088,39 +1087,39 @@ public class LevelManager : Manager<LevelManager>
 								// diagonal-only water cases win over the corner and edge cases
 								// below. Prefab indices 0..11 must match the ShoreTiles array
 								// order.
-								if (GetNumberOfAdjacentWaterTiles(data, i + 4, curshTileLeft) == 0 &&
-									OffsetIsWater(data, i + 5, curshTileLeft + 1))
+								if (GetNumberOfAdjacentWaterTiles(data, i + 4, shoreRow) == 0 &&
+									OffsetIsWater(data, i + 5, shoreRow + 1))
 								{
 
 									scale.x = -1;
 
 								}
 
-								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, curshTileLeft) == 0 &&
-										 OffsetIsWater(data, i + 3, curshTileLeft - 1))
+								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, shoreRow) == 0 &&
+										 OffsetIsWater(data, i + 3, shoreRow - 1))
 								{
 									type = 1;
 
 								}
 
-								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, curshTileLeft) == 0 &&
-										 OffsetIsWater(data, i + 5, curshTileLeft - 1))
+								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, shoreRow) == 0 &&
+										 OffsetIsWater(data, i + 5, shoreRow - 1))
 								{
 									type = 1;
 									scale.x = -1;
 								}
 
-								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, curshTileLeft) == 0 &&
-										 OffsetIsWater(data, i + 3, curshTileLeft - 1))
+								else if (GetNumberOfAdjacentWaterTiles(data, i + 4, shoreRow) == 0 &&
+										 OffsetIsWater(data, i + 3, shoreRow - 1))
 								{
 
 								}
 
 								else if (
-									OffsetIsWater(data, i + 5, curshTileLeft) &&
-									OffsetIsWater(data, i + 4, curshTileLeft + 1) &&
-									OffsetIsLand(data, i + 4, curshTileLeft - 1) &&
-									OffsetIsLand(data, i + 3, curshTileLeft))
+									OffsetIsWater(data, i + 5, shoreRow) &&
+									OffsetIsWater(data, i + 4, shoreRow + 1) &&
+									OffsetIsLand(data, i + 4, shoreRow - 1) &&
+									OffsetIsLand(data, i + 3, shoreRow))
 								{
 									//Bottom Right Corner
 									type = 10;
@@ -1130,10 +1129,10 @@ public class LevelManager : Manager<LevelManager>
 								}
 
 								else if (
-									OffsetIsWater(data, i + 4, curshTileLeft - 1) &&
-									OffsetIsWater(data, i + 5, curshTileLeft) &&
-									OffsetIsLand(data, i + 4, curshTileLeft + 1) &&
-									OffsetIsLand(data, i + 3, curshTileLeft))
+									OffsetIsWater(data, i + 4, shoreRow - 1) &&
+									OffsetIsWater(data, i + 5, shoreRow) &&
+									OffsetIsLand(data, i + 4, shoreRow + 1) &&
+									OffsetIsLand(data, i + 3, shoreRow))
 								{
 									//Top Right Corner
 									type = 11;
@@ -1141,10 +1140,10 @@ public class LevelManager : Manager<LevelManager>
 								}
 
 								else if (
-									OffsetIsWater(data, i + 3, curshTileLeft) &&
-									OffsetIsWater(data, i + 4, curshTileLeft + 1) &&
-									OffsetIsLand(data, i + 4, curshTileLeft - 1) &&
-									OffsetIsLand(data, i + 5, curshTileLeft))
+									OffsetIsWater(data, i + 3, shoreRow) &&
+									OffsetIsWater(data, i + 4, shoreRow + 1) &&
+									OffsetIsLand(data, i + 4, shoreRow - 1) &&
+									OffsetIsLand(data, i + 5, shoreRow))
 								{
 									//Bottom Left Corner
 									type = 6;
@@ -1152,28 +1151,28 @@ public class LevelManager : Manager<LevelManager>
 								}
 
 								else if (
-									OffsetIsWater(data, i + 4, curshTileLeft - 1) &&
-									OffsetIsWater(data, i + 3, curshTileLeft) &&
-									OffsetIsLand(data, i + 4, curshTileLeft + 1) &&
-									OffsetIsLand(data, i + 5, curshTileLeft))
+									OffsetIsWater(data, i + 4, shoreRow - 1) &&
+									OffsetIsWater(data, i + 3, shoreRow) &&
+									OffsetIsLand(data, i + 4, shoreRow + 1) &&
+									OffsetIsLand(data, i + 5, shoreRow))
 								{
 									//Top Left Corner
 									type = 7;
 									scale.x = 1;
 								}
-								else if (OffsetIsWater(data, i + 4, curshTileLeft - 1))
+								else if (OffsetIsWater(data, i + 4, shoreRow - 1))
 								{
 									type = UnityEngine.Random.Range(4, 6);
 								}
-								else if (OffsetIsWater(data, i + 4, curshTileLeft + 1))
+								else if (OffsetIsWater(data, i + 4, shoreRow + 1))
 								{
 									type = UnityEngine.Random.Range(2, 4);
 								}
-								else if (OffsetIsWater(data, i + 3, curshTileLeft))
+								else if (OffsetIsWater(data, i + 3, shoreRow))
 								{
 									type = UnityEngine.Random.Range(8, 10);
 								}
-								else if (OffsetIsWater(data, i + 5, curshTileLeft))
+								else if (OffsetIsWater(data, i + 5, shoreRow))
 								{
 									type = UnityEngine.Random.Range(8, 10);
 									scale.x = -1;
@@ -1199,9 +1198,9 @@ public class LevelManager : Manager<LevelManager>
 								go = SnowTiles[type].Spawn(pos);
 								// Respawn points are set only on even rows with no water one or
 								// two rows below, and only on the lane centres -2, 0 and 2.
-								if (!OffsetIsWater(data, i + 4, curshTileLeft - 1) &&
-									!OffsetIsWater(data, i + 4, curshTileLeft - 2) &&
-									(curshTileLeft % 2 == 0))
+								if (!OffsetIsWater(data, i + 4, shoreRow - 1) &&
+									!OffsetIsWater(data, i + 4, shoreRow - 2) &&
+									(shoreRow % 2 == 0))
 								{
 									if (i == -2 || i == 0 || i == 2)
 									{

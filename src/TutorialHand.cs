@@ -50,17 +50,17 @@ public class TutorialHand : MonoBehaviour
             Debug.LogWarning("Tutorial hand couldn't find GameManager instance.");
         }
 
-        Transform[] transes = GetComponentsInChildren<Transform>();
+        Transform[] transforms = GetComponentsInChildren<Transform>();
         // Index 0 is this object's own transform, so index 1 is the first child, expected to hold
         // the trail. Without a child, the indexing throws.
-        Transform ret = transes[1];
-        if (!ret)
+        Transform trailTransform = transforms[1];
+        if (!trailTransform)
         {
             Debug.Log("Couldn't find the trail renderer Transform");
         }
         else
         {
-            trailRenderer = ret.GetComponent<TrailRenderer>();
+            trailRenderer = trailTransform.GetComponent<TrailRenderer>();
             if (!trailRenderer)
             {
                 Debug.Log("Couldn't find the trail renderer!");
