@@ -28,8 +28,7 @@ public class AudioManager : Manager<AudioManager> {
 	public bool MusicEnabled{
 		get {
 				if (PlayerPrefs.HasKey ("MusicEnabled")) {
-						bool musEnabled = (PlayerPrefs.GetInt ("MusicEnabled") != 0);
-						return musEnabled;
+						return PlayerPrefs.GetInt ("MusicEnabled") != 0;
 				} else {
 						Debug.LogError ("Missing music info from player prefs!");
 						return false;
@@ -66,8 +65,7 @@ public class AudioManager : Manager<AudioManager> {
 			get{
 					if (PlayerPrefs.HasKey ("SoundEnabled")) {
 							
-							bool sndEnabled = (PlayerPrefs.GetInt ("SoundEnabled") != 0);
-							return sndEnabled;
+							return PlayerPrefs.GetInt ("SoundEnabled") != 0;
 							
 					} else {
 							Debug.LogError ("Missing music info from player prefs!");

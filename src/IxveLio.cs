@@ -61,9 +61,7 @@ public static class IxveLio {
 	public static void SetActiveRecursively( GameObject rootObject, bool active ) {
 			rootObject.SetActive (active);
 		
-			Component tmp = rootObject.GetComponent<Transform>();
-			
-			foreach (Transform childObject in (Transform) tmp) {
+			foreach (Transform childObject in rootObject.transform) {
 					childObject.gameObject.SetActive(active);
 			}
 	}
